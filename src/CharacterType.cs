@@ -1,0 +1,8 @@
+/// <summary>
+/// The two characters.
+/// </summary>
+public enum CharacterType
+{
+    Blue,
+    Red
+}

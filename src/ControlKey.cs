@@ -1,0 +1,10 @@
+/// <summary>
+/// The four movement keys.
+/// </summary>
+public enum ControlKey
+{
+    W,
+    A,
+    S,
+    D
+}

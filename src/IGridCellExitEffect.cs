@@ -1,0 +1,7 @@
+/// <summary>
+/// A cell effect that runs when an activator leaves its cell.
+/// </summary>
+public interface IGridCellExitEffect : IGridCellEffect
+{
+    void OnExited(IGridCellActivator activator);
+}
