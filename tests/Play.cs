@@ -37,7 +37,7 @@ public sealed class Play : IDisposable
 
     public string PrefsFile { get; }
 
-    public RandomControlScheme Scheme => UnityEngine.Object.FindObjectsByType<SceneContext>()[0].Container.Resolve<RandomControlScheme>();
+    public RandomControlScheme Scheme => (RandomControlScheme)UnityEngine.Object.FindObjectsByType<SceneContext>()[0].Container.Resolve(typeof(RandomControlScheme));
 
     /// <summary>
     /// What the commands printed, and what was printed before them since the last call.

@@ -26,8 +26,6 @@ namespace Zenject
 
         public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)));
 
-        public T Resolve<T>() => (T)Resolve(typeof(T));
-
         /// <summary>
         /// Throws, naming the type, when nothing is bound to it.
         /// </summary>
