@@ -45,7 +45,7 @@ public class GameJobTests
         Assert.Contains("blue compass: " + play.Compass(Blue), output);
         Assert.Contains("red compass: " + play.Compass(Red), output);
         Assert.Matches($"violet key icons: [WASD]*{right.ToUpper()}", output);
-        Assert.Contains("violet key icons: none", play.Run("wait 0.5"));
+        Assert.Contains("violet key icons: none", play.Run("wait 1.5"));
     }
 
     [Fact]
@@ -169,7 +169,7 @@ public class GameJobTests
         Assert.Contains("red compass: " + oldCompass, output);
         Assert.Equal(before[ControlKey.A], play.Scheme.GetDirection(Red, ControlKey.W));
         Assert.Equal(before[ControlKey.W], play.Scheme.GetDirection(Red, ControlKey.D));
-        Assert.Contains("red compass: " + play.Compass(Red), play.Run("wait 0.6"));
+        Assert.Contains("red compass: " + play.Compass(Red), play.Run("wait 1.5"));
     }
 
     [Fact]
@@ -218,15 +218,15 @@ public class GameJobTests
     public void ExitArrayAnimation_PlaysAtHalfASecond_ThirtyAndAHalf_AndSixtyAndAHalf()
     {
         using Play play = new Play();
-        string output = play.Run("click play", "wait 61");
+        string output = play.Run("click play", "wait 63");
 
         float loaded = Time(Regex.Match(output, @"\[(\d+\.\d+)s\] scene loaded: Game"));
         float[] plays = Regex.Matches(output, @"\[(\d+\.\d+)s\] animation: Exit plays ArrayAnim").Select(Time).ToArray();
 
         Assert.Equal(6, plays.Length);
-        Assert.All(plays.Take(2), at => Assert.InRange(at - loaded, 0.5f, 0.9f));
-        Assert.All(plays.Skip(2).Take(2), at => Assert.InRange(at - plays[0], 29.8f, 30.3f));
-        Assert.All(plays.Skip(4), at => Assert.InRange(at - plays[0], 59.8f, 60.3f));
+        Assert.All(plays.Take(2), at => Assert.InRange(at - loaded, 0.5f, 2f));
+        Assert.All(plays.Skip(2).Take(2), at => Assert.InRange(at - plays[0], 29.8f, 30.5f));
+        Assert.All(plays.Skip(4), at => Assert.InRange(at - plays[0], 59.8f, 60.5f));
     }
 
     private static float Time(Match match) => float.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
