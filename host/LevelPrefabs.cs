@@ -19,6 +19,7 @@ public static class LevelPrefabs
         (new[] { "....E", "#....", "B..#." }, new[] { "....E", "#....", "Ro.#." }, Mapping("URDL"), 0, false),
         (new[] { "E...T", ".###.", "...PB" }, new[] { "....E", "D#.#.", "R_o.." }, Mapping("ULDR"), 0, false),
         (new[] { "....E", "*....", "B...." }, new[] { "....E", "^....", "RX..." }, Mapping("RDLU"), 0, false),
+        (new[] { "....E", ".....", "BoP.T" }, new[] { "....E", "D....", "Ro_.." }, Mapping("URDL"), 0, false),
         (new[] { "@" }, new[] { "..E", "R.." }, Mapping("URDL"), 1, true)
     };
 

@@ -9,7 +9,7 @@ using static MoveDirection;
 
 /// <summary>
 /// The game scene's jobs, G1 to G13. Levels: 0 walls and a box, 1 a button, its door and a portal,
-/// 2 the traps and a potion, 3 red alone.
+/// 2 the traps and a potion, 3 boxes for the button and the portal, 4 red alone.
 /// </summary>
 public class GameJobTests
 {
@@ -20,8 +20,8 @@ public class GameJobTests
 
         string output = play.Run("click play");
 
-        Assert.Contains("Уровень 4 | camera at (1.00, 5.00, -2.00)", output);
-        Assert.Contains("CurrentLevel=3", File.ReadAllText(play.PrefsFile));
+        Assert.Contains("Уровень 5 | camera at (1.00, 5.00, -2.00)", output);
+        Assert.Contains("CurrentLevel=4", File.ReadAllText(play.PrefsFile));
         Assert.True(play.Character(Red).GetComponent<CharacterDeathVisual>().IsPlaying);
         Assert.Contains("  r . .", output);
 
@@ -78,36 +78,68 @@ public class GameJobTests
     }
 
     [Fact]
-    public void Button_OpensItsDoorWhilePressed_AndTheClosedDoorBlocks()
+    public void Button_OpensItsDoorWhilePressedByACharacterOrABox_AndTheClosedDoorBlocks()
     {
-        using Play play = new Play(savedLevel: 1);
-        play.Run("click play");
-        DoorController door = Object.FindObjectsByType<DoorController>().Single();
+        using (Play play = new Play(savedLevel: 1))
+        {
+            play.Run("click play");
+            DoorController door = Object.FindObjectsByType<DoorController>().Single();
 
-        play.Move(Up);
-        Assert.Equal(new Vector2Int(0, 0), play.Character(Red).CurrentCell);
+            play.Move(Up);
+            Assert.Equal(new Vector2Int(0, 0), play.Character(Red).CurrentCell);
 
-        string pressed = play.Move(Right);
-        Assert.True(door.IsOpen);
-        Assert.Contains("sound: Button press", pressed);
-        Assert.Contains("sound: Door open", pressed);
+            string pressed = play.Move(Right);
+            Assert.True(door.IsOpen);
+            Assert.Contains("sound: Button press", pressed);
+            Assert.Contains("sound: Door open", pressed);
 
-        string released = play.Move(Left);
-        Assert.False(door.IsOpen);
-        Assert.Contains("sound: Button release", released);
-        Assert.Contains("sound: Door close", released);
+            string released = play.Move(Left);
+            Assert.False(door.IsOpen);
+            Assert.Contains("sound: Button release", released);
+            Assert.Contains("sound: Door close", released);
+        }
+
+        using (Play play = new Play(savedLevel: 3))
+        {
+            play.Run("click play");
+            DoorController door = Object.FindObjectsByType<DoorController>().Single();
+
+            string boxOn = play.Move(Right);
+            Assert.True(door.IsOpen);
+            Assert.Contains("sound: Button press", boxOn);
+
+            string swapped = play.Move(Right);
+            Assert.Contains("sound: Button release", swapped);
+            Assert.Contains("sound: Door close", swapped);
+            Assert.True(door.IsOpen);
+            Assert.Equal(new Vector2Int(2, 0), play.Character(Red).CurrentCell);
+        }
     }
 
     [Fact]
-    public void Portal_MovesTheCharacterToItsTarget()
+    public void Portal_MovesACharacterOrABoxToItsTarget_UnlessTheTargetIsTaken()
     {
-        using Play play = new Play(savedLevel: 1);
-        play.Run("click play");
+        using (Play play = new Play(savedLevel: 1))
+        {
+            play.Run("click play");
 
-        string output = play.Move(Right);
+            string output = play.Move(Right);
 
-        Assert.Equal(new Vector2Int(4, 2), play.Character(Blue).CurrentCell);
-        Assert.Contains("sound: Portal", output);
+            Assert.Equal(new Vector2Int(4, 2), play.Character(Blue).CurrentCell);
+            Assert.Contains("sound: Portal", output);
+        }
+
+        using (Play play = new Play(savedLevel: 3))
+        {
+            play.Run("click play");
+            PushableBox box = Object.FindObjectsByType<PushableBox>().Single(pushable => pushable.transform.parent == play.Character(Blue).transform.parent);
+
+            Assert.Contains("sound: Portal", play.Move(Right));
+            Assert.Equal(new Vector2Int(4, 0), box.Cell);
+
+            Assert.DoesNotContain("Portal", play.Move(Right));
+            Assert.Equal(new Vector2Int(2, 0), play.Character(Blue).CurrentCell);
+        }
     }
 
     [Fact]
@@ -189,7 +221,7 @@ public class GameJobTests
     [Fact]
     public void OneCharacterLevel_MovesTheBlueMapAway_HidesItsCompass_AndRedAloneEndsTheGame()
     {
-        using Play play = new Play(savedLevel: 3);
+        using Play play = new Play(savedLevel: 4);
 
         string start = play.Run("click play");
         Assert.Contains("blue map at (2000.00, 0.00, 2000.00)", start);
