@@ -16,6 +16,7 @@ public sealed class GridPortalExit : MonoBehaviour, IGridCellEnterEffect
     private IAudioService _audioService;
 
     private bool _registered;
+    private bool _started;
 
     public Vector2Int Cell => _cell;
 
@@ -37,6 +38,19 @@ public sealed class GridPortalExit : MonoBehaviour, IGridCellEnterEffect
             _registry.Board.GetWorldPosition(_cell);
 
         // Registers in Start, after Awake has derived the cell from the object's placed position.
+        _registry.RegisterEffect(_cell, this);
+        _registered = true;
+        _started = true;
+    }
+
+    private void OnEnable()
+    {
+        // Start makes the first registration; this restores the one that OnDisable removed.
+        if (!_started)
+        {
+            return;
+        }
+
         _registry.RegisterEffect(_cell, this);
         _registered = true;
     }

@@ -14,6 +14,7 @@ public sealed class PushableBox : MonoBehaviour, IGridPushable, IGridCellActivat
 	private Coroutine _moveRoutine;
 
 	private bool _registered;
+	private bool _started;
 
 	public Vector2Int Cell => _cell;
 
@@ -30,6 +31,17 @@ public sealed class PushableBox : MonoBehaviour, IGridPushable, IGridCellActivat
 
 		Vector3 worldPosition = _registry.Board.GetWorldPosition(_cell);
 		transform.position = worldPosition;
+
+		_registry.RegisterPushable(this);
+		_registered = true;
+		_started = true;
+	}
+
+	private void OnEnable()
+	{
+		// Start makes the first registration; this restores the one that OnDisable removed.
+		if (!_started)
+			return;
 
 		_registry.RegisterPushable(this);
 		_registered = true;

@@ -75,6 +75,11 @@ public class GameJobTests
         play.Move(Right);
         Assert.Equal(new Vector2Int(2, 0), box.Cell);
         Assert.Equal(new Vector2Int(1, 0), play.Character(Red).CurrentCell);
+
+        box.gameObject.SetActive(false);
+        box.gameObject.SetActive(true);
+        play.Move(Right);
+        Assert.Equal(new Vector2Int(1, 0), play.Character(Red).CurrentCell);
     }
 
     [Fact]
@@ -127,6 +132,12 @@ public class GameJobTests
 
             Assert.Equal(new Vector2Int(4, 2), play.Character(Blue).CurrentCell);
             Assert.Contains("sound: Portal", output);
+
+            GameObject portal = Object.FindObjectsByType<GridPortalExit>().Single().gameObject;
+            portal.SetActive(false);
+            portal.SetActive(true);
+            Assert.Contains("sound: Portal", play.Move(Down, Down, Right));
+            Assert.Equal(new Vector2Int(4, 2), play.Character(Blue).CurrentCell);
         }
 
         using (Play play = new Play(savedLevel: 3))
