@@ -94,7 +94,7 @@ public class UIButtonAvoidCursor : MonoBehaviour,
         RectTransformUtility.ScreenPointToWorldPointInRectangle(
             rect,
             eventData.position,
-            eventData.pressEventCamera,
+            eventData.enterEventCamera,
             out cursorWorldPosition);
 
         // Measured from the original position, not the current one, so the target does not drift

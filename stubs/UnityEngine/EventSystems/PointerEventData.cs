@@ -8,6 +8,6 @@ namespace UnityEngine.EventSystems
         /// <summary>
         /// None for an overlay UI.
         /// </summary>
-        public Camera pressEventCamera { get; }
+        public Camera enterEventCamera { get; }
     }
 }
