@@ -61,6 +61,11 @@ public sealed class ControlsUIManager : MonoBehaviour
 
         // Waits 500 ms so the letters move while the potion animation plays rather than before it.
         await Task.Delay(500);
+
+        // The panel may have been destroyed meanwhile, as when the level reloads.
+        if (this == null)
+            return;
+
         UpdateControlsUI();
     }
 

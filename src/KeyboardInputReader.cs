@@ -66,6 +66,10 @@ public sealed class KeyboardInputReader : MonoBehaviour, IInputReader
 
 		await Task.Delay(500);
 
+		// The reader and its images may have been destroyed meanwhile, as when the scene reloads.
+		if (this == null)
+			return;
+
 		_blueKeys[key].material = _blueMaterial;
 		_redKeys[key].material = _redMaterial;
 	}

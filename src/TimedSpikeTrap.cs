@@ -41,6 +41,10 @@ public sealed class TimedSpikeTrap : MonoBehaviour, IGridCellEnterEffect
 	private void OnEnable()
 	{
 		_registry.RegisterEffect(_cell, this);
+
+		// Restarts the cycle that OnDisable stopped; Start begins the first one.
+		if (_cycleRoutine != null)
+			_cycleRoutine = StartCoroutine(Cycle());
 	}
 
 	private void Start()
@@ -83,7 +87,10 @@ public sealed class TimedSpikeTrap : MonoBehaviour, IGridCellEnterEffect
 		if (dangerous && _characterRegistry.HasCharacterAt(_registry.Board, _cell))
 		{
 			_failService.FailLevel();
-			_comingCharacter.PlayDeath();
+
+			// A character that started on the cell has not entered it, so there is no death to play.
+			if (_comingCharacter != null)
+				_comingCharacter.PlayDeath();
 		}
 	}
 
