@@ -29,8 +29,7 @@ public sealed class PushableBox : MonoBehaviour, IGridPushable, IGridCellActivat
 	{
 		_cell = _startCell;
 
-		Vector3 worldPosition = _registry.Board.GetWorldPosition(_cell);
-		transform.position = worldPosition;
+		transform.position = _registry.Board.GetWorldPosition(_cell);
 
 		_registry.RegisterPushable(this);
 		_registered = true;

@@ -169,12 +169,10 @@ public sealed class SettingsService : ISettingsService, IInitializable
                 normalizedValue) * 20f;
         }
 
-        bool result = _audioMixer.SetFloat(
-            parameter,
-            decibels);
-
         // SetFloat returns false when the mixer does not expose a parameter with this name.
-        if (!result)
+        if (!_audioMixer.SetFloat(
+                parameter,
+                decibels))
         {
             Debug.LogWarning(
                 $"{nameof(SettingsService)}: " +

@@ -96,11 +96,11 @@ public sealed class TimedSpikeTrap : MonoBehaviour, IGridCellEnterEffect
 
 	public void OnEntered(IGridCellActivator activator)
 	{
-		if (!(activator is GridCharacterMover))
+		if (activator is not GridCharacterMover character)
 			return;
 
 		// The last character to enter is kept so the rising spikes can play its death.
-		_comingCharacter = (activator as GridCharacterMover).GetComponent<CharacterDeathVisual>();
+		_comingCharacter = character.GetComponent<CharacterDeathVisual>();
 
 		// Entering while the spikes are down is harmless; the check runs again each time the
 		// spikes rise.

@@ -89,13 +89,11 @@ public class UIButtonAvoidCursor : MonoBehaviour,
         if (rect == null)
             return;
 
-        Vector3 cursorWorldPosition;
-
         RectTransformUtility.ScreenPointToWorldPointInRectangle(
             rect,
             eventData.position,
             eventData.enterEventCamera,
-            out cursorWorldPosition);
+            out Vector3 cursorWorldPosition);
 
         // Measured from the original position, not the current one, so the target does not drift
         // as the button moves.
