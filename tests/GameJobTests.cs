@@ -8,7 +8,7 @@ using static CharacterType;
 using static MoveDirection;
 
 /// <summary>
-/// The game scene's jobs, G1 to G13. Levels: 0 walls and a box, 1 a button, its door and a portal,
+/// The game scene's jobs. Levels: 0 walls and a box, 1 a button, its door and a portal,
 /// 2 the traps and a potion, 3 boxes for the button and the portal, 4 red alone.
 /// </summary>
 public class GameJobTests

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The main menu's jobs, M1 to M5, and the music across scenes, A1.
+/// The main menu's jobs, and the music across scenes.
 /// </summary>
 public class MenuJobTests
 {
